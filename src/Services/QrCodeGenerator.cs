@@ -36,9 +36,7 @@ namespace caltevia.Common.QRCode.Generator.Services
                 var data = GenerateQrCodeQrCodeData(input, resolution);
                 var qrCode = new PngByteQRCode(data);
                 var qrCodeImage = qrCode.GetGraphic(PngPixelsPerModules(resolution));
-                // The stream is disposed when this method returns while the Bitmap still exists;
-                // GDI+ expects the source stream of a Bitmap to stay open for its lifetime.
-                using var m = new MemoryStream(qrCodeImage);
+                var m = new MemoryStream(qrCodeImage);
                 var img = new Bitmap(m);
                 return Task.FromResult(img);
             }

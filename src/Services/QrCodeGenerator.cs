@@ -37,8 +37,7 @@ namespace caltevia.Common.QRCode.Generator.Services
                 var qrCode = new PngByteQRCode(data);
                 var qrCodeImage = qrCode.GetGraphic(PngPixelsPerModules(resolution));
                 var m = new MemoryStream(qrCodeImage);
-                var img = new Bitmap(m);
-                return Task.FromResult(img);
+                return Task.FromResult(new Bitmap(m));
             }
             catch (Exception e)
             {
@@ -72,8 +71,7 @@ namespace caltevia.Common.QRCode.Generator.Services
             {
                 var data = GenerateQrCodeQrCodeData(input, QrCodeResolution.Large);
                 var qrCode = new SvgQRCode(data);
-                var svgQrCodeImg = qrCode.GetGraphic(size);
-                return Task.FromResult(svgQrCodeImg);
+                return Task.FromResult(qrCode.GetGraphic(size));
             }
             catch (Exception e)
             {
@@ -91,8 +89,7 @@ namespace caltevia.Common.QRCode.Generator.Services
             else { eccLevel = QRCodeGenerator.ECCLevel.Q; }
 
             QRCodeGenerator qrGenerator = new QRCodeGenerator();
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode(input, eccLevel);
-            return qrCodeData;
+            return qrGenerator.CreateQrCode(input, eccLevel);
         }
 
         /// <summary>
